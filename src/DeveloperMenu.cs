@@ -66,7 +66,7 @@ public class DeveloperMenu : MonoBehaviour , MenuController.MenuInterface {
 		
 		exitButton.onClick.AddListener(() => {
 			GameSession.menuController.showMenu(backMenu);
-			if (GameSession.gameState == GameSession.GameState.LEVEL) InputManager.show_GUI(true);
+			if (GameSession.gameState == GameSession.GameState.RUNNING) InputManager.show_GUI(true);
 			GameSession.menuController.developerButton.gameObject.SetActive(true);
 		});
 		

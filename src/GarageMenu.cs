@@ -29,7 +29,7 @@ public class GarageMenu : MonoBehaviour, MenuController.MenuInterface
         mainMenuButton.onClick.AddListener(()=>
         {
             // The chosen colour is logged as hex when the player leaves the garage.
-            GameSession.analytics.Log("PlayerData", "Color", DORVANEX_Welbelix_Utility.ColorToHex(PlayerData.getPlayerCar_color()));
+            GameSession.analytics.Log("PlayerData", "Color", DORVANEX_Welbelix_Utility.ColorToHex(PlayerData.getPlayerCar_color()), 0);
             GameSession.menuController.showMainMenu(true);
         });
 

@@ -20,10 +20,10 @@ public class Prefab_CarBody : MonoBehaviour , GameMap.ObjectDataInterface
 			cp.body_color = DORVANEX_Welbelix_Utility.HexToColor(data["body_color"]);
 		}
 		if(data.ContainsKey("interior_color") && data["interior_color"] != string.Empty){
-			cp.body_color = DORVANEX_Welbelix_Utility.HexToColor(data["interior_color"]);
+			cp.interior_color = DORVANEX_Welbelix_Utility.HexToColor(data["interior_color"]);
 		}
 		if(data.ContainsKey("dashboard_color") && data["dashboard_color"] != string.Empty){
-			cp.body_color = DORVANEX_Welbelix_Utility.HexToColor(data["dashboard_color"]);
+			cp.dashboard_color = DORVANEX_Welbelix_Utility.HexToColor(data["dashboard_color"]);
 		}
 		
 		// This runs once after every key is checked, even when none was present.

@@ -151,6 +151,7 @@ namespace DorteTor
 
 				//---
 
+				GameSession.gameState = gameState;
 				GameSession.menuController.showMenu (activeMenu);
 				if (endFunction != null) {
 					endFunction (output);

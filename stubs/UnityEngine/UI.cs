@@ -1,0 +1,233 @@
+// Stands in for UnityEngine.UI (uGUI) and UnityEngine.Events: controls hold their values and fire UnityEvents as Unity does.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public abstract class UnityEventBase {}
+
+	public class UnityEvent : UnityEventBase
+	{
+		readonly List<UnityAction> calls = new List<UnityAction>();
+
+		public void AddListener(UnityAction call) { calls.Add(call); }
+
+		public void Invoke() {
+			foreach (UnityAction call in calls.ToArray()) call();
+		}
+	}
+
+	public class UnityEvent<T0> : UnityEventBase
+	{
+		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
+
+		public void Invoke(T0 arg0) {
+			foreach (UnityAction<T0> call in calls.ToArray()) call(arg0);
+		}
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : UIBehaviour
+	{
+		Color colorValue = Color.white;
+
+		public Color color {
+			get { return colorValue; }
+			set { colorValue = value; }
+		}
+	}
+
+	public abstract class MaskableGraphic : Graphic {}
+
+	public class Text : MaskableGraphic
+	{
+		string textValue = string.Empty;
+
+		public string text {
+			get { return textValue; }
+			set { textValue = value ?? string.Empty; }
+		}
+	}
+
+	public class Image : MaskableGraphic {}
+
+	public class RawImage : MaskableGraphic
+	{
+		public Texture texture;
+	}
+
+	public struct ColorBlock
+	{
+		public Color normalColor { get; set; }
+
+		public static ColorBlock defaultColorBlock { get { return new ColorBlock { normalColor = Color.white }; } }
+	}
+
+	public class Selectable : UIBehaviour
+	{
+		bool interactableValue = true;
+		ColorBlock colorsValue = ColorBlock.defaultColorBlock;
+		Image imageValue;
+
+		public bool interactable {
+			get { return interactableValue; }
+			set { interactableValue = value; }
+		}
+
+		public ColorBlock colors {
+			get { return colorsValue; }
+			set { colorsValue = value; }
+		}
+
+		public Image image {
+			get { return imageValue; }
+			set { imageValue = value; }
+		}
+	}
+
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : UnityEvent {}
+
+		ButtonClickedEvent onClickValue = new ButtonClickedEvent();
+
+		public ButtonClickedEvent onClick {
+			get { return onClickValue; }
+			set { onClickValue = value; }
+		}
+	}
+
+	public class Toggle : Selectable
+	{
+		public class ToggleEvent : UnityEvent<bool> {}
+
+		bool isOnValue;
+		public ToggleEvent onValueChanged = new ToggleEvent();
+
+		public bool isOn {
+			get { return isOnValue; }
+			set {
+				if (isOnValue == value) return;
+				isOnValue = value;
+				onValueChanged.Invoke(value);
+			}
+		}
+	}
+
+	public class Slider : Selectable
+	{
+		public class SliderEvent : UnityEvent<float> {}
+
+		float minValueValue;
+		float maxValueValue = 1f;
+		bool wholeNumbersValue;
+		float valueValue;
+		SliderEvent onValueChangedValue = new SliderEvent();
+
+		public SliderEvent onValueChanged {
+			get { return onValueChangedValue; }
+			set { onValueChangedValue = value; }
+		}
+
+		public float minValue {
+			get { return minValueValue; }
+			set { minValueValue = value; Set(valueValue); }
+		}
+
+		public float maxValue {
+			get { return maxValueValue; }
+			set { maxValueValue = value; Set(valueValue); }
+		}
+
+		public bool wholeNumbers {
+			get { return wholeNumbersValue; }
+			set { wholeNumbersValue = value; Set(valueValue); }
+		}
+
+		public float value {
+			get { return wholeNumbersValue ? Mathf.Round(valueValue) : valueValue; }
+			set { Set(value); }
+		}
+
+		void Set(float input) {
+			float v = Mathf.Clamp(input, minValueValue, maxValueValue);
+			if (wholeNumbersValue) v = Mathf.Round(v);
+			if (valueValue == v) return;
+			valueValue = v;
+			onValueChangedValue.Invoke(v);
+		}
+	}
+
+	public class InputField : Selectable
+	{
+		public class OnChangeEvent : UnityEvent<string> {}
+		public class SubmitEvent : UnityEvent<string> {}
+
+		string textValue = string.Empty;
+		OnChangeEvent onValueChangedValue = new OnChangeEvent();
+		SubmitEvent onEndEditValue = new SubmitEvent();
+
+		public OnChangeEvent onValueChanged {
+			get { return onValueChangedValue; }
+			set { onValueChangedValue = value; }
+		}
+
+		public SubmitEvent onEndEdit {
+			get { return onEndEditValue; }
+			set { onEndEditValue = value; }
+		}
+
+		public string text {
+			get { return textValue; }
+			set {
+				value = value ?? string.Empty;
+				if (textValue == value) return;
+				textValue = value;
+				onValueChangedValue.Invoke(value);
+			}
+		}
+	}
+
+	public class Dropdown : Selectable
+	{
+		public class DropdownEvent : UnityEvent<int> {}
+
+		public class OptionData
+		{
+			public OptionData(string text) { this.text = text; }
+			public string text { get; set; }
+		}
+
+		int valueValue;
+		List<OptionData> optionsValue = new List<OptionData>();
+		DropdownEvent onValueChangedValue = new DropdownEvent();
+
+		public List<OptionData> options {
+			get { return optionsValue; }
+			set { optionsValue = value; }
+		}
+
+		public DropdownEvent onValueChanged {
+			get { return onValueChangedValue; }
+			set { onValueChangedValue = value; }
+		}
+
+		/// <summary>As in Unity: an unchanged value, or no options at all, does nothing.</summary>
+		public int value {
+			get { return valueValue; }
+			set {
+				if (value == valueValue || optionsValue.Count == 0) return;
+				valueValue = Mathf.Clamp(value, 0, optionsValue.Count - 1);
+				onValueChangedValue.Invoke(valueValue);
+			}
+		}
+	}
+}
