@@ -33,7 +33,7 @@ public static class Program
 		EngineLoop.SendToAll("OnApplicationQuit", null);
 	}
 
-	static void frames(int n) {
+	internal static void frames(int n) {
 		for (int i = 0; i < n && !Application.quitRequested; i++) {
 			try {
 				EngineLoop.Frame();
@@ -47,7 +47,7 @@ public static class Program
 		Console.WriteLine("> " + s);
 	}
 
-	static void command(string line) {
+	internal static void command(string line) {
 		var words = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		string verb = words[0], arg = words.Length > 1 ? words[1] : null, rest = words.Length > 2 ? words[2] : string.Empty;
 		switch (verb) {
