@@ -226,8 +226,12 @@ public static class Program
 			var parts = car.gameObject.GetComponent<DORVANEX_CarController_BodyParts>();
 			var rcc = car.gameObject.GetComponent<RCCCarControllerV2>();
 			line("car: plate \"" + (plate != null ? plate.text : "") + "\" color #" + DORVANEX_Welbelix_Utility.ColorToHex(parts.body_color)
-				+ (rcc != null ? " speed " + rcc.speed.ToString("0.0") : "") + " position " + car.gameObject.transform.position);
+				+ (rcc != null ? " speed " + rcc.speed.ToString("0.0") : "") + " position " + car.gameObject.transform.position
+				+ (car.gameObject.GetComponentInChildren<MeshRenderer>().receiveShadows ? " receives shadows" : ""));
 		}
+		line("graphics: " + GameSettings.graphicQuality + (GameSettings.autoGraphicsConfig ? " auto" : "") + " shadowDistance " + QualitySettings.shadowDistance
+			+ " sound " + (AudioListener.pause ? "paused" : "on"));
+		line("lights: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<Light>().Select(l => l.name + (l.enabled ? " on" : " off") + (l.shadows != LightShadows.None ? " " + l.shadows : ""))));
 		var camera = GameSession.camManager.currentCamera;
 		line("camera: " + GameSession.camManager.currentCameraName + (camera != null ? " rotation " + camera.transform.eulerAngles : ""));
 		line("state: " + GameSession.gameState);

@@ -10,6 +10,7 @@ public class DORVANEX_ParkingMode : MonoBehaviour
 
 	void OnCollisionEnter (Collision collision)
 	{
+		LogManager.Log ("[DORVANEX_ParkingMode] collision : " + collision.collider.name);
 		if (onCollision != null) {
 			onCollision (collision.collider);
 		}

@@ -10,9 +10,10 @@ namespace GooglePlayGames
 {
 	public class PlayGamesPlatform : ISocialPlatform
 	{
-		// Switches for tests: refuse the sign-in; never answer LoadScores.
+		// Switches for tests: refuse the sign-in; never answer LoadScores (the answers wait in heldAnswers).
 		public static bool refuseSignIn;
 		public static bool loadScoresNeverAnswers;
+		public static readonly List<Action> heldAnswers = new List<Action>();
 
 		static PlayGamesPlatform instance;
 		public static PlayGamesPlatform Instance {
@@ -54,8 +55,10 @@ namespace GooglePlayGames
 			new User { id = "u1", userName = "Ayse" },
 			new User { id = "u2", userName = "Mehmet" },
 			new User { id = "u3", userName = "John" },
+			new User { id = "u4", userName = "Elif" },
+			new User { id = "u5", userName = "Can" },
 		};
-		static readonly long[] seededScores = { 42500, 57250, 71800 };
+		static readonly long[] seededScores = { 42500, 57250, 71800, 80100, 95400 };
 
 		// leaderboard id -> user id -> best (lowest) value, in the order first reported
 		readonly Dictionary<string, Dictionary<string, long>> boards = new Dictionary<string, Dictionary<string, long>>();
@@ -96,9 +99,6 @@ namespace GooglePlayGames
 		public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount,
 			LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
 		{
-			if (loadScoresNeverAnswers) {
-				return;
-			}
 			var data = new LeaderboardScoreData();
 			if (player.authenticated) {
 				var ranked = board(leaderboardId).OrderBy(e => e.Value).Select((e, i) => new Score {
@@ -107,6 +107,10 @@ namespace GooglePlayGames
 				data.Valid = true;
 				data.Scores = ranked.Take(rowCount).ToArray<IScore>();
 				data.PlayerScore = ranked.FirstOrDefault(s => s.userID == player.id);
+			}
+			if (loadScoresNeverAnswers) {
+				heldAnswers.Add(() => callback(data));
+				return;
 			}
 			callback(data);
 		}
