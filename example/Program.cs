@@ -202,7 +202,7 @@ public static class Program
 	}
 
 	static string path(Transform t) {
-		return t.parent == null ? "/" + t.name : path(t.parent) + "/" + t.name;
+		return DORVANEX_Welbelix_Utility.getGameObjectPath(t.gameObject);
 	}
 	#endregion
 

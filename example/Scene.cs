@@ -17,7 +17,6 @@ public static class Scene
 		var camManager = session.AddComponent<CamManager>();
 		gameSession.gameCodeName = "CarParking";
 		gameSession.minimalMode = minimal;
-		gameSession.minimalMode_reloadMap = true;
 		gameSession.mapChanger = session.AddComponent<GameMapChanger>();
 
 		var parkingInterface = root("DORVANEX_ParkingInterface").transform;

@@ -37,13 +37,6 @@ public class GameMap : MonoBehaviour
 	{
 		saveName = name;
 
-		// objects already under the map (a scene saved with its map) are replaced
-		for (int i = transform.childCount - 1; i >= 0; i--) {
-			GameObject old = transform.GetChild (i).gameObject;
-			old.SetActive (false);
-			Destroy (old);
-		}
-
 		TextAsset asset = Resources.Load (name) as TextAsset;
 		if (asset == null) {
 			LogManager.LogError ("[GameMap] map not found : " + name);
@@ -76,8 +69,11 @@ public class GameMap : MonoBehaviour
 		foreach (GameObject o in loaded) {
 			foreach (MonoBehaviour m in o.GetComponentsInChildren<MonoBehaviour> (true)) {
 				ObjectDataInterface dataObject = m as ObjectDataInterface;
+				if (dataObject == null) {
+					continue;
+				}
 				string path = DORVANEX_Welbelix_Utility.getGameObjectPath (m.gameObject, gameObject);
-				if (dataObject != null && objectData.data.ContainsKey (path)) {
+				if (objectData.data.ContainsKey (path)) {
 					dataObject.GameMap_ObjectData_OnLoad (objectData, path);
 				}
 			}

@@ -9,7 +9,7 @@ public class GameMapChanger : MonoBehaviour
 
 	public VoidFunction after_debug_button;
 
-	public string currentMapName { get; private set; }
+	public string currentMapName { get { return gameMap != null ? gameMap.saveName : null; } }
 	public GameMap gameMap { get; private set; }
 
 	private string graphicQuality = string.Empty;
@@ -41,6 +41,5 @@ public class GameMapChanger : MonoBehaviour
 		gameMap = mapObject.AddComponent<GameMap> ();
 		gameMap.prefabSuffix = graphicQuality;
 		gameMap.load (name);
-		currentMapName = name;
 	}
 }

@@ -36,7 +36,7 @@ public static class InputManager
 	public static void init ()
 	{
 		LogManager.Log ("[InputManager] init");
-		hud = GameObject.Find ("/DORVANEX_ParkingInterface/ParkingInterface").transform.Find ("DORVANEX_Canvas/HUD").gameObject;
+		hud = GameSession.parkingInterface.transform.Find ("DORVANEX_Canvas/HUD").gameObject;
 		gas = hud.transform.Find ("Gas").GetComponent<ButtonInput> ();
 		brake = hud.transform.Find ("Brake").GetComponent<ButtonInput> ();
 		left = hud.transform.Find ("Left").GetComponent<ButtonInput> ();
@@ -57,9 +57,7 @@ public static class InputManager
 	#region state
 	public static void show_GUI (bool show)
 	{
-		if (hud != null) {
-			hud.SetActive (show);
-		}
+		hud.SetActive (show);
 	}
 
 	public static void reset ()
@@ -104,9 +102,6 @@ public static class InputManager
 	{
 		HashSet<int> touching = new HashSet<int> ();
 		foreach (Touch touch in Input.touches) {
-			if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
-				continue;
-			}
 			touching.Add (touch.fingerId);
 			ScreenInput screenInput;
 			if (screenInputList.TryGetValue (touch.fingerId, out screenInput)) {

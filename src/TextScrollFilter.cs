@@ -16,17 +16,9 @@ public class TextScrollFilter : MonoBehaviour
 	public void updateFilter (string filter, bool refreshNow)
 	{
 		this.filter = filter;
-		if (refreshNow) {
-			refresh ();
-		}
 	}
 
 	void Update ()
-	{
-		refresh ();
-	}
-
-	void refresh ()
 	{
 		if (input == null) {
 			return;

@@ -44,7 +44,6 @@ namespace GooglePlayGames
 
 		class Score : IScore
 		{
-			public string leaderboardID { get; set; }
 			public int rank { get; set; }
 			public long value { get; set; }
 			public string userID { get; set; }
@@ -102,7 +101,7 @@ namespace GooglePlayGames
 			var data = new LeaderboardScoreData();
 			if (player.authenticated) {
 				var ranked = board(leaderboardId).OrderBy(e => e.Value).Select((e, i) => new Score {
-					leaderboardID = leaderboardId, rank = i + 1, userID = e.Key, value = e.Value
+					rank = i + 1, userID = e.Key, value = e.Value
 				}).ToArray();
 				data.Valid = true;
 				data.Scores = ranked.Take(rowCount).ToArray<IScore>();

@@ -2,20 +2,10 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameProcess;
 
 public class CameraTests
 {
-	internal const string drive = "click FooterMenu/Play;click Levels/Slot1/level;click startButton;wait 0.1;";
-
-	/// <summary>
-	/// Starts the in-process scene if needed and goes back to its main menu.
-	/// </summary>
-	internal static void toMainMenu() {
-		InProcess.Do("show");
-		GameSession.menuController.showMainMenu(true);
-		InProcess.Do("show");
-	}
-
 	static string[] all(string output, string pattern) {
 		return Regex.Matches(output, pattern).Select(m => m.Groups[1].Value).ToArray();
 	}
@@ -23,37 +13,36 @@ public class CameraTests
 	[Fact]
 	public void cameraButtonCyclesShowsNumberAndIsKept() {
 		string home = GameProcess.NewHome();
-		string output = GameProcess.Run(drive + "show;click CameraButton;show;click CameraButton;show;click CameraButton;show;click CameraButton;show;click CameraButton", "", home);
+		string output = GameProcess.Run(startLevel1 + "show;click CameraButton;show;click CameraButton;show;click CameraButton;show;click CameraButton;show;click CameraButton", "", home);
 		Assert.Equal(new[] { "main", "orbit", "HoodCamera", "RearCamera", "main" }, all(output, "camera: (\\w+)"));
 		Assert.Equal(new[] { "1", "2", "3", "4", "1" }, all(output, "CameraNoText \"(\\d)\""));
-		Assert.Contains("camera: orbit", GameProcess.Run(drive + "show", "", home));
+		Assert.Contains("camera: orbit", GameProcess.Run(startLevel1 + "show", "", home));
 	}
 
 	[Fact]
 	public void hoodModeButtonTogglesSideMirrors() {
-		string[] shows = GameProcess.Run(drive + "click CameraButton;click CameraButton;show;click CameraModeButton;show;click CameraModeButton;show").Split("> show");
-		Assert.Equal(new[] { false, true, false }, shows.Skip(1).Select(s => s.Contains("HUD/MirrorLeftImage")));
-		Assert.Contains("HUD/MirrorImage", shows[1]);
+		var s = shows(GameProcess.Run(startLevel1 + "click CameraButton;click CameraButton;show;click CameraModeButton;show;click CameraModeButton;show"));
+		Assert.Equal(new[] { false, true, false }, s.Select(show => show.Contains("HUD/MirrorLeftImage")));
+		Assert.Contains("HUD/MirrorImage", s[0]);
 	}
 
 	[Fact]
 	public void orbitCameraTurnsWithTouchDrag() {
-		string output = GameProcess.Run(drive + "click CameraButton;show;touch 1 100 100;touch 1 640 100;show;lift 1");
+		string output = GameProcess.Run(startLevel1 + "click CameraButton;show;touch 1 100 100;touch 1 640 100;show;lift 1");
 		Assert.Equal(new[] { "0.0", "50.0" }, all(output, "camera: orbit rotation \\([-\\d.]+, ([-\\d.]+),"));
 	}
 
 	[Fact]
 	public void cameraOrderRunsMainThenCarCamerasAndUnknownNamesFallBack() {
 		InProcess.Do("show");
-		var names = new[] { "main", "orbit", "HoodCamera", "RearCamera", "nope" };
-		Assert.Equal(new[] { "orbit", "HoodCamera", "RearCamera", "main", "main" }, names.Select(CamManager.getNextCameraName));
-		Assert.Equal(new[] { 1, 2, 3, 4, 0 }, names.Select(CamManager.getCameraNo));
+		Assert.Equal("main", CamManager.getNextCameraName("nope"));
+		Assert.Equal(0, CamManager.getCameraNo("nope"));
 	}
 
 	[Fact]
 	public void sideMirrorsNeedDeveloperTogglesOnlyInDeveloperModeAndRenderAtMirrorFPS() {
-		toMainMenu();
-		InProcess.Do(drive.TrimEnd(';'));
+		InProcess.toMainMenu();
+		InProcess.Do(startLevel1.TrimEnd(';'));
 		var cams = GameSession.camManager;
 		var toggle = GameSession.menuController.developerMenu.mirrorLeftActiveToggle;
 		try {
@@ -75,7 +64,7 @@ public class CameraTests
 			toggle.isOn = true;
 			cams.ChangeCamera("HoodCamera");
 			if (cams.currentMirrorLeftCamera != null) cams.ChangeMode(1);
-			toMainMenu();
+			InProcess.toMainMenu();
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +13,29 @@ using Xunit;
 /// </summary>
 public static class GameProcess
 {
+	/// <summary>From the main menu: open level 1's start menu.</summary>
+	public const string openLevel1 = "click FooterMenu/Play;click Levels/Slot1/level;";
+	/// <summary>On a level's start menu: start the level.</summary>
+	public const string pressStart = "click startButton;wait 0.1;";
+	/// <summary>In a started level 1: drive straight into the parking lot and stop there (a win in 5.03 s).</summary>
+	public const string parkLevel1 = "press Gas;wait 3.8;release Gas;press Brake;wait 3;";
+	public const string startLevel1 = openLevel1 + pressStart;
+	public const string winLevel1 = startLevel1 + parkLevel1;
+
+	/// <summary>
+	/// What each "show" printed, in order (what came before the first "show" is left out).
+	/// </summary>
+	public static string[] shows(string output) {
+		return output.Split("> show").Skip(1).ToArray();
+	}
+
+	/// <summary>
+	/// The first line of a show that starts with the given text.
+	/// </summary>
+	public static string line(string show, string start) {
+		return show.Split('\n').First(l => l.TrimStart().StartsWith(start));
+	}
+
 	public static string NewHome() {
 		string home = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(home);
@@ -49,6 +73,15 @@ public static class InProcess
 		Scene.build(false);
 		Program.frames(3);
 		return true;
+	}
+
+	/// <summary>
+	/// Starts the in-process scene if needed and goes back to its main menu.
+	/// </summary>
+	public static void toMainMenu() {
+		Do("show");
+		GameSession.menuController.showMainMenu(true);
+		Do("show");
 	}
 
 	public static string Do(string commands) {

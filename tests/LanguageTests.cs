@@ -1,11 +1,12 @@
 using Xunit;
+using static GameProcess;
 
 public class LanguageTests
 {
 	[Fact]
 	public void turkishTextsUnderATurkishLocaleEnglishOtherwise() {
-		var s = MenuTests.shows(GameProcess.Run("click FooterMenu/Play;click Levels/Slot1/level;show;click mainMenuButton;" + MenuTests.winLevel1
-			+ "show;click retryButton;wait 0.1;press Gas;press Left;wait 2;release Gas;release Left;show;click retryButton;wait 61;show;"
+		var s = shows(GameProcess.Run(openLevel1 + "show;click mainMenuButton;" + winLevel1
+			+ "release Brake;show;click retryButton;wait 0.1;press Gas;press Left;wait 2;release Gas;release Left;show;click retryButton;wait 61;show;"
 			+ "click mainMenuButton;click FooterMenu/Settings;show;set autoGraphicsConfigToggle off;set graphicQualitySlider 0;show", "", null, "tr_TR.UTF-8"));
 		Assert.Contains("levelNameText \"Bölüm : 1\"", s[0]);
 		Assert.Contains("TimeText_new \"Yeni Süre : 5.03\"", s[1]);

@@ -1,21 +1,11 @@
-using System.Linq;
 using Xunit;
+using static GameProcess;
 
 public class MenuTests
 {
-	internal const string winLevel1 = "click FooterMenu/Play;click Levels/Slot1/level;click startButton;wait 0.1;press Gas;wait 3.8;release Gas;press Brake;wait 3;release Brake;";
-
-	internal static string[] shows(string output) {
-		return output.Split("> show").Skip(1).ToArray();
-	}
-
-	internal static string line(string show, string start) {
-		return show.Split('\n').First(l => l.TrimStart().StartsWith(start));
-	}
-
 	[Fact]
 	public void levelSelectPagesLocksAndStars() {
-		var s = shows(GameProcess.Run(winLevel1 + "click levelSelectButton;show;click nextPageButton;click nextPageButton;show;"
+		var s = shows(GameProcess.Run(winLevel1 + "release Brake;click levelSelectButton;show;click nextPageButton;click nextPageButton;show;"
 			+ "click previousPageButton;click previousPageButton;show;click Levels/Slot3/level;click Levels/Slot2/level;show"));
 		Assert.EndsWith("Slot1/level \"1\" [Star1 Star2 Star3]", line(s[0], "button /MenuController/LevelSelectMenu/Levels/Slot1").Trim());
 		Assert.EndsWith("Slot2/level \"2\"", line(s[0], "button /MenuController/LevelSelectMenu/Levels/Slot2").Trim());
@@ -32,8 +22,8 @@ public class MenuTests
 
 	[Fact]
 	public void levelStartShowsTheLevelAndMovesBetweenLevels() {
-		var s = shows(GameProcess.Run(winLevel1 + "click levelSelectButton;click Levels/Slot1/level;show;click nextLevelButton;show;click previousLevelButton;show;"
-			+ "click changeLevelButton;show;click Levels/Slot1/level;click mainMenuButton;show;click FooterMenu/Play;click Levels/Slot1/level;click startButton;wait 0.1;show"));
+		var s = shows(GameProcess.Run(winLevel1 + "release Brake;click levelSelectButton;click Levels/Slot1/level;show;click nextLevelButton;show;click previousLevelButton;show;"
+			+ "click changeLevelButton;show;click Levels/Slot1/level;click mainMenuButton;show;" + startLevel1 + "show"));
 		Assert.Contains("levelNameText \"Level : 1\"", s[0]);
 		Assert.Contains("bestTimeText \"Best : 5.03\"", s[0]);
 		Assert.Contains("StarPanel/Star3", s[0]);
@@ -65,8 +55,7 @@ public class MenuTests
 
 	[Fact]
 	public void levelSelectSlotsOnALaterPageOpenThatPagesLevels() {
-		InProcess.Do("show");
-		GameSession.menuController.showMainMenu(true);
+		InProcess.toMainMenu();
 		GameDebug.levelLockDisabled = true;
 		try {
 			var s = shows(InProcess.Do("click FooterMenu/Play;click nextPageButton;click Levels/Slot1/level;show;click changeLevelButton;click nextPageButton;click Levels/Slot2/level;show"));

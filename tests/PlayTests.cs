@@ -3,21 +3,15 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static GameProcess;
 
 public class PlayTests
 {
-	const string level1 = "click FooterMenu/Play;click Levels/Slot1/level;";
-	const string start = "click startButton;wait 0.1;";
-	const string crash = start + "press Gas;press Left;wait 2;release Gas;release Left;";
-	const string win1 = start + "press Gas;wait 3.8;release Gas;press Brake;wait 3;";
-	const string win2 = start + "press Gas;press Right;wait 1.4;release Right;press Left;wait 1.4;release Left;wait 1.45;release Gas;press Brake;wait 3;";
-	const string win3 = start + "press Gas;wait 5.1;release Gas;press Brake;wait 1.5;";
+	const string crash = pressStart + "press Gas;press Left;wait 2;release Gas;release Left;";
+	const string win2 = pressStart + "press Gas;press Right;wait 1.4;release Right;press Left;wait 1.4;release Left;wait 1.45;release Gas;press Brake;wait 3;";
+	const string win3 = pressStart + "press Gas;wait 5.1;release Gas;press Brake;wait 1.5;";
 	const string skip = crash + "click skipLevelButton;";
 	const string adSkip = crash + "click exitButton;wait 1;click skipLevelButton;";
-
-	static string[] shows(string output) {
-		return output.Split("> show").Skip(1).ToArray();
-	}
 
 	static float[] numbers(string show, string key) {
 		string line = show.Split('\n').First(l => l.Contains(key));
@@ -27,7 +21,7 @@ public class PlayTests
 	#region jobs
 	[Fact]
 	public void pedalsDriveTheCar() {
-		var s = shows(GameProcess.Run(level1 + start + "show;press Gas;wait 1;show;press Right;wait 0.5;release Right;show;press Left;wait 1;release Left;show;release Gas;press Brake;wait 1;show"));
+		var s = shows(GameProcess.Run(startLevel1 + "show;press Gas;wait 1;show;press Right;wait 0.5;release Right;show;press Left;wait 1;release Left;show;release Gas;press Brake;wait 1;show"));
 		Assert.Contains("hud: shown", s[0]);
 		Assert.Contains("state: RUNNING", s[0]);
 		Assert.Equal(0f, numbers(s[0], "speed")[0]);
@@ -41,7 +35,7 @@ public class PlayTests
 
 	[Fact]
 	public void parkingWinsWithHouseAdBestTimeAndStars() {
-		var s = shows(GameProcess.Run(level1 + skip + skip + win3 + "show;click exitButton;wait 1.2;show;wait 1.5;show;click levelSelectButton;show;click Levels/Slot3/level;show"));
+		var s = shows(GameProcess.Run(openLevel1 + skip + skip + win3 + "show;click exitButton;wait 1.2;show;wait 1.5;show;click levelSelectButton;show;click Levels/Slot3/level;show"));
 		Assert.Contains("menu: OfflineAdMenu", s[0]);
 		Assert.Contains("menu: LevelEndMenu", s[1]);
 		Assert.Contains("levelNoText \"3\"", s[1]);
@@ -56,7 +50,7 @@ public class PlayTests
 
 	[Fact]
 	public void crashGivesGameOver() {
-		string output = GameProcess.Run(level1 + crash + "show");
+		string output = GameProcess.Run(openLevel1 + crash + "show");
 		Assert.Contains("collision : /GameMap/Obstacle_Left", output);
 		Assert.Contains("menu: GameOverMenu", output);
 		Assert.Contains("infoText \"Crashed !!!\"", output);
@@ -65,7 +59,7 @@ public class PlayTests
 
 	[Fact]
 	public void timeoutGivesGameOver() {
-		var s = shows(GameProcess.Run(level1 + start + "wait 59.8;show;wait 1;show"));
+		var s = shows(GameProcess.Run(startLevel1 + "wait 59.8;show;wait 1;show"));
 		Assert.Contains("state: RUNNING", s[0]);
 		Assert.Contains("menu: GameOverMenu", s[1]);
 		Assert.Contains("infoText \"Timeout !!!\"", s[1]);
@@ -73,8 +67,8 @@ public class PlayTests
 
 	[Fact]
 	public void gameOverButtons() {
-		string output = GameProcess.Run(level1 + crash + "click retryButton;wait 0.1;show;" + crash.Substring(start.Length) + "click levelSelectButton;show;click Levels/Slot1/level;"
-			+ crash + "click mainMenuButton;show;" + level1 + skip + "show");
+		string output = GameProcess.Run(openLevel1 + crash + "click retryButton;wait 0.1;show;" + crash.Substring(pressStart.Length) + "click levelSelectButton;show;click Levels/Slot1/level;"
+			+ crash + "click mainMenuButton;show;" + openLevel1 + skip + "show");
 		var s = shows(output);
 		Assert.Contains("state: RUNNING", s[0]);
 		Assert.True(numbers(s[0], "timer:")[0] < 0.2f);
@@ -86,7 +80,7 @@ public class PlayTests
 
 	[Fact]
 	public void levelEndButtons() {
-		var s = shows(GameProcess.Run(level1 + win1 + "click retryButton;wait 0.1;show;" + win1.Substring(start.Length) + "click nextLevelButton;show;"
+		var s = shows(GameProcess.Run(winLevel1 + "click retryButton;wait 0.1;show;" + parkLevel1 + "click nextLevelButton;show;"
 			+ win2 + "click levelSelectButton;show;click Levels/Slot2/level;" + win2 + "click mainMenuButton;show"));
 		Assert.Contains("state: RUNNING", s[0]);
 		Assert.Equal(0f, numbers(s[0], "position")[2]);
@@ -98,7 +92,7 @@ public class PlayTests
 
 	[Fact]
 	public void focusLossPausesTheLevel() {
-		var s = shows(GameProcess.Run(level1 + start + "press Gas;wait 0.5;focus off;show;focus on;wait 0.5;show;click continueButton;wait 0.5;show;"
+		var s = shows(GameProcess.Run(startLevel1 + "press Gas;wait 0.5;focus off;show;focus on;wait 0.5;show;click continueButton;wait 0.5;show;"
 			+ "pause on;pause off;click retryButton;wait 0.1;show;focus off;focus on;click exitToMainMenuButton;focus off;pause on;show;pause off;wait 0.1;show;focus on;wait 0.1;show"));
 		Assert.Contains("menu: PauseMenu", s[0]);
 		Assert.Contains("levelNoText \"1\"", s[0]);
@@ -118,7 +112,7 @@ public class PlayTests
 	[Fact]
 	public void appRateRemembersTheRateAcrossStarts() {
 		string home = GameProcess.NewHome();
-		string first = GameProcess.Run(level1 + skip + skip + adSkip + skip + skip + win3 + "wait 3;show;click rateButton;show", "", home);
+		string first = GameProcess.Run(openLevel1 + skip + skip + adSkip + skip + skip + win3 + "wait 3;show;click rateButton;show", "", home);
 		var s = shows(first);
 		Assert.Contains("app rate menu: shown", s[0]);
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=", first);

@@ -7,16 +7,15 @@ using System.Threading.Tasks;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
+using static GameProcess;
 
 public class ServiceTests
 {
 	const string panel = "/MenuController/LevelStartMenu/BestScoresPanel/";
-	const string level1 = "click FooterMenu/Play;click Levels/Slot1/level;";
-	const string win = "click startButton;wait 0.1;press Gas;wait 3.8;release Gas;press Brake;wait 3;";
 
 	[Fact]
 	public void winPushesTheTimeAndPanelsListTheTopFiveWithRank() {
-		string output = GameProcess.Run(level1 + "show;" + win + "show");
+		string output = GameProcess.Run(openLevel1 + "show;" + pressStart + parkLevel1 + "show");
 		string[] shows = output.Split("> show");
 		Assert.Contains("Login:True", shows[0]);
 		Assert.Contains("bestScoresNameText \"Ayse | Mehmet | John | Elif | Can\"", shows[1]);
@@ -31,14 +30,14 @@ public class ServiceTests
 	/// Runs test from the in-process main menu and puts the leaderboard switches back after it.
 	/// </summary>
 	static void withLeaderboardSwitches(Action test) {
-		CameraTests.toMainMenu();
+		InProcess.toMainMenu();
 		try {
 			test();
 		} finally {
 			PlayGamesPlatform.refuseSignIn = PlayGamesPlatform.loadScoresNeverAnswers = false;
 			PlayGamesPlatform.heldAnswers.Clear();
 			GameSession.googlePlayUtility.Login();
-			CameraTests.toMainMenu();
+			InProcess.toMainMenu();
 		}
 	}
 
@@ -46,9 +45,9 @@ public class ServiceTests
 	public void refusedSignInShowsLoginAndTheLoginButtonSignsInAndLoads() => withLeaderboardSwitches(() => {
 		PlayGamesPlatform.refuseSignIn = true;
 		GameSession.googlePlayUtility.Login();
-		Assert.Contains(panel + "FailLogin/loginPlayGamesButton", InProcess.Do(level1 + "show"));
+		Assert.Contains(panel + "FailLogin/loginPlayGamesButton", InProcess.Do(openLevel1 + "show"));
 		PlayGamesPlatform.refuseSignIn = false;
-		string show = InProcess.Do("click BestScoresPanel/FailLogin/loginPlayGamesButton;show").Split("> show")[1];
+		string show = shows(InProcess.Do("click BestScoresPanel/FailLogin/loginPlayGamesButton;show"))[0];
 		Assert.Contains(panel + "Success/bestScoresNameText \"Ayse", show);
 		Assert.DoesNotContain("FailLogin", show);
 	});
@@ -56,13 +55,13 @@ public class ServiceTests
 	[Fact]
 	public void loadThatNeverAnswersShowsNetworkFailureAfterTimeout() => withLeaderboardSwitches(() => {
 		PlayGamesPlatform.loadScoresNeverAnswers = true;
-		Assert.Contains(panel + "Loading/Text", InProcess.Do(level1 + "wait 3.5;show"));
+		Assert.Contains(panel + "Loading/Text", InProcess.Do(openLevel1 + "wait 3.5;show"));
 		Assert.Contains(panel + "FailNetwork/Text \"Network error\"", InProcess.Do("wait 1;show"));
 	});
 
 	[Fact]
 	public void bestScoresQueueFetchesOnlyTheLatestLevelAndDropsRepliesForALeftLevel() => withLeaderboardSwitches(() => {
-		InProcess.Do(level1 + "show");
+		InProcess.Do(openLevel1 + "show");
 		var scores = GameSession.menuController.levelStartMenu.bestScoresPanel;
 		Social.ReportScore(1000, LevelInfo.l[2].leaderboardId, ok => { });
 		PlayGamesPlatform.loadScoresNeverAnswers = true;
@@ -82,7 +81,7 @@ public class ServiceTests
 
 	[Fact]
 	public void analyticsLogLevelEventsButtonsColourFPSAndTimesOnQuit() {
-		string output = GameProcess.Run("click FooterMenu/Garage;click Colors/Red/color;click mainMenuButton;" + level1 + win
+		string output = GameProcess.Run("click FooterMenu/Garage;click Colors/Red/color;click mainMenuButton;" + winLevel1
 			+ "release Brake;click retryButton;wait 6;press Gas;press Left;wait 2;click skipLevelButton;quit");
 		foreach (var e in new[] { "Buttons//GarageMenu/Colors/Red/color", "PlayerData/Color label=FF0000FF", "Level/1 label=start", "Level/1 label=end value=5", "Level/1 label=win value=5",
 			"Level/1 label=win_starcount value=3", "Level/1 label=win-retry", "Average_FPS/High Auto Shadow label=1", "Level/1 label=crash value=7", "Level/1 label=crash-skipLevel",

@@ -1,18 +1,11 @@
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static GameProcess;
 
 public class SettingsTests
 {
 	const string unlocked = "click DeveloperButton;set ParametersMenu/levelLockToggle off;click Panel/exitButton;";
-
-	static string[] shows(string output) {
-		return MenuTests.shows(output);
-	}
-
-	static string line(string show, string start) {
-		return MenuTests.line(show, start);
-	}
 
 	#region jobs
 	[Fact]
@@ -41,7 +34,7 @@ public class SettingsTests
 
 	[Fact]
 	public void settingsFromThePauseMenuGoBackThereAndATextureTierChangeReloadsTheLevel() {
-		string output = GameProcess.Run("click FooterMenu/Play;click Levels/Slot1/level;click startButton;wait 1;focus off;click settingsButton;"
+		string output = GameProcess.Run(openLevel1 + "click startButton;wait 1;focus off;click settingsButton;"
 			+ "set autoGraphicsConfigToggle off;set graphicQualitySlider 1;click mainMenuButton;show;click continueButton;wait 0.2;show;"
 			+ "focus off;click settingsButton;set graphicQualitySlider 0;click mainMenuButton;click continueButton;wait 0.2;show");
 		var s = shows(output);
@@ -71,7 +64,7 @@ public class SettingsTests
 	[Fact]
 	public void fpsMonitorShowsTheRateAndLowersTheQualityOnASlowDevice() {
 		var s = shows(GameProcess.Run("click DeveloperButton;set ParametersMenu/showFPSToggle on;click Panel/exitButton;"
-			+ "click FooterMenu/Play;click Levels/Slot1/level;click startButton;wait 5.5;show;wait 5;show;click OKButton;wait 0.2;show", "--developer --fps 10"));
+			+ openLevel1 + "click startButton;wait 5.5;show;wait 5;show;click OKButton;wait 0.2;show", "--developer --fps 10"));
 		Assert.Contains("gui: (10 fps - ", s[0]);
 		Assert.Contains("graphics: Normal auto", s[0]);
 		Assert.Contains("state: RUNNING", s[0]);

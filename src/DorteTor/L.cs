@@ -48,7 +48,7 @@ namespace DorteTor
 		public static string t (string text)
 		{
 			string translation;
-			if (text != null && texts.TryGetValue (text, out translation)) {
+			if (texts.TryGetValue (text, out translation)) {
 				return translation;
 			}
 			return text;

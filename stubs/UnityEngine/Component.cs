@@ -12,13 +12,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
 
-		public string tag {
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInParent<T>() {
 			for (Transform t = transform; t is not null; t = t.parentTransform) {

@@ -12,7 +12,6 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		public static void Frame() {
-			Input.BeginFrame();
 			MonoBehaviour[] live = MonoBehaviour.all.FindAll(Runs).ToArray();
 			foreach (MonoBehaviour mb in live) {
 				if (!mb.started && Runs(mb)) {
@@ -110,7 +109,6 @@ namespace UnityEngine
 			object y = c.waitFor;
 			if (y is WaitForSeconds) return Time.scaledTime + 1e-6 >= c.resumeAt;
 			if (y is AsyncOperation op) return op.isDone;
-			if (y is Coroutine other) return other.done;
 			return true;
 		}
 
@@ -166,7 +164,6 @@ namespace UnityEngine
 
 		public static float deltaTime { get { return frameTime * timeScaleValue; } }
 		public static float unscaledDeltaTime { get { return frameTime; } }
-		public static float time { get { return (float)scaledTime; } }
 		public static float unscaledTime { get { return (float)unscaledTimeValue; } }
 		public static float realtimeSinceStartup { get { return (float)unscaledTimeValue; } }
 		public static int frameCount { get; private set; }

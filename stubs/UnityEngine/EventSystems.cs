@@ -3,27 +3,15 @@ namespace UnityEngine.EventSystems
 {
 	public abstract class UIBehaviour : MonoBehaviour {}
 
-	public class EventSystem : UIBehaviour {}
-
-	public interface IEventSystemHandler {}
-
-	public interface IPointerDownHandler : IEventSystemHandler
+	public interface IPointerDownHandler
 	{
 		void OnPointerDown(PointerEventData eventData);
 	}
 
-	public interface IPointerUpHandler : IEventSystemHandler
+	public interface IPointerUpHandler
 	{
 		void OnPointerUp(PointerEventData eventData);
 	}
 
-	public class BaseEventData
-	{
-		public BaseEventData(EventSystem eventSystem) {}
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) {}
-	}
+	public class PointerEventData {}
 }

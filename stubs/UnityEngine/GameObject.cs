@@ -63,9 +63,7 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType) {
 			foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
-				foreach (Type need in new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 }) {
-					if (need != null && GetComponent(need) == null) AddComponent(need);
-				}
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			}
 			if (typeof(Transform).IsAssignableFrom(componentType)) return ReplaceTransform(componentType);
 			var c = (Component)Activator.CreateInstance(componentType, true);
@@ -117,8 +115,6 @@ namespace UnityEngine
 			T[] found = GetComponentsInChildren<T>(includeInactive);
 			return found.Length > 0 ? found[0] : default(T);
 		}
-
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) {
 			var list = new List<T>();

@@ -58,8 +58,6 @@ namespace UnityEngine
 		public Collision(Collider collider) { this.collider = collider; }
 
 		public Collider collider { get; private set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	/// <summary>Run by EngineLoop after LateUpdate: pairs of colliders on different bodies (at least one with a Rigidbody) that start to overlap get enter messages; trigger pairs that part get OnTriggerExit.</summary>

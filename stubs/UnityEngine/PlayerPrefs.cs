@@ -52,9 +52,7 @@ namespace UnityEngine
 				sb.Append(type).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(value)).Append('\n');
 			}
 			Directory.CreateDirectory(Path.GetDirectoryName(loadedPath));
-			string temp = loadedPath + ".tmp";
-			File.WriteAllText(temp, sb.ToString(), new UTF8Encoding(false));
-			File.Move(temp, loadedPath, true);
+			File.WriteAllText(loadedPath, sb.ToString(), new UTF8Encoding(false));
 		}
 
 		static string Escape(string s) {

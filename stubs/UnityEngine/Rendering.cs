@@ -130,7 +130,6 @@ namespace UnityEngine
 		/// <summary>The texts GUI.Label drew during the last frame's OnGUI (not Unity API).</summary>
 		public static readonly List<string> labels = new List<string>();
 
-		public static void Label(Rect position, string text) { labels.Add(text); }
 		public static void Label(Rect position, string text, GUIStyle style) { labels.Add(text); }
 	}
 

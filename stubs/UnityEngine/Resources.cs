@@ -25,8 +25,6 @@ namespace UnityEngine
 			if (!File.Exists(file)) return null;
 			return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 	}
 
 	public class TextAsset : Object

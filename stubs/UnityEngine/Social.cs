@@ -44,7 +44,6 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface IScore
 	{
-		string leaderboardID { get; }
 		int rank { get; }
 		long value { get; }
 		string userID { get; }
