@@ -30,12 +30,8 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool enabledValue = true;
 
-		public bool enabled {
-			get { return enabledValue; }
-			set { enabledValue = value; }
-		}
+		public bool enabled { get; set; } = true;
 	}
 
 	public class MonoBehaviour : Behaviour

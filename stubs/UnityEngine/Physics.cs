@@ -6,13 +6,9 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		bool enabledValue = true;
 		public bool isTrigger;
 
-		public bool enabled {
-			get { return enabledValue; }
-			set { enabledValue = value; }
-		}
+		public bool enabled { get; set; } = true;
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 

@@ -65,7 +65,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		bool enabledValue = true;
 		Material materialValue;
 		public bool receiveShadows = true;
 
@@ -79,10 +78,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool enabled {
-			get { return enabledValue; }
-			set { enabledValue = value; }
-		}
+		public bool enabled { get; set; } = true;
 	}
 
 	public class MeshRenderer : Renderer {}

@@ -37,12 +37,8 @@ namespace UnityEngine.UI
 {
 	public abstract class Graphic : UIBehaviour
 	{
-		Color colorValue = Color.white;
 
-		public Color color {
-			get { return colorValue; }
-			set { colorValue = value; }
-		}
+		public Color color { get; set; } = Color.white;
 	}
 
 	public abstract class MaskableGraphic : Graphic {}
@@ -73,36 +69,20 @@ namespace UnityEngine.UI
 
 	public class Selectable : UIBehaviour
 	{
-		bool interactableValue = true;
-		ColorBlock colorsValue = ColorBlock.defaultColorBlock;
-		Image imageValue;
 
-		public bool interactable {
-			get { return interactableValue; }
-			set { interactableValue = value; }
-		}
+		public bool interactable { get; set; } = true;
 
-		public ColorBlock colors {
-			get { return colorsValue; }
-			set { colorsValue = value; }
-		}
+		public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
 
-		public Image image {
-			get { return imageValue; }
-			set { imageValue = value; }
-		}
+		public Image image { get; set; }
 	}
 
 	public class Button : Selectable
 	{
 		public class ButtonClickedEvent : UnityEvent {}
 
-		ButtonClickedEvent onClickValue = new ButtonClickedEvent();
 
-		public ButtonClickedEvent onClick {
-			get { return onClickValue; }
-			set { onClickValue = value; }
-		}
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 	}
 
 	public class Toggle : Selectable
@@ -173,17 +153,13 @@ namespace UnityEngine.UI
 
 		string textValue = string.Empty;
 		OnChangeEvent onValueChangedValue = new OnChangeEvent();
-		SubmitEvent onEndEditValue = new SubmitEvent();
 
 		public OnChangeEvent onValueChanged {
 			get { return onValueChangedValue; }
 			set { onValueChangedValue = value; }
 		}
 
-		public SubmitEvent onEndEdit {
-			get { return onEndEditValue; }
-			set { onEndEditValue = value; }
-		}
+		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 
 		public string text {
 			get { return textValue; }
