@@ -21,7 +21,7 @@ public static class InputManager
 	public static Button button_Camera_Mode1;
 
 	/// <summary>
-	/// The current touches by fingerId; screenInputList_First is the oldest one's id, -1 for none.
+	/// The touches by fingerId since every touch last ended; screenInputList_First is the oldest one's id, -1 for none.
 	/// </summary>
 	public static Dictionary<int, ScreenInput> screenInputList = new Dictionary<int, ScreenInput> ();
 	public static int screenInputList_First = -1;
@@ -116,9 +116,14 @@ public static class InputManager
 			}
 		}
 
-		foreach (int fingerId in new List<int> (screenInputList.Keys)) {
-			if (!touching.Contains (fingerId)) {
-				screenInputList.Remove (fingerId);
+		// A lifted finger's entry stays, no longer moving, until every touch has ended.
+		if (touching.Count == 0) {
+			screenInputList.Clear ();
+		}
+		foreach (KeyValuePair<int, ScreenInput> entry in screenInputList) {
+			if (!touching.Contains (entry.Key)) {
+				entry.Value.pos_old = entry.Value.pos;
+				entry.Value.newInput = false;
 			}
 		}
 

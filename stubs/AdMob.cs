@@ -1,21 +1,14 @@
-// Stand-in for the AdMob plugin: a banner flag, and full-screen ads that only load when a test says so.
+// Stand-in for the AdMob plugin: a banner that shows nothing, and full-screen ads that only load when a test says so.
 using System;
 
 public static class AdMob
 {
-	public static bool bannerVisible;
 	public static bool interstitialLoaded;
 	public static bool rewardedLoaded;
 
-	public static void showBanner()
-	{
-		bannerVisible = true;
-	}
+	public static void showBanner() {}
 
-	public static void hideBanner()
-	{
-		bannerVisible = false;
-	}
+	public static void hideBanner() {}
 
 	// A shown ad closes at once and calls onClose; false when none is loaded.
 	public static bool showInterstitial(Action onClose)

@@ -27,9 +27,10 @@ public class CameraTests
 	}
 
 	[Fact]
-	public void orbitCameraTurnsWithTouchDrag() {
-		string output = GameProcess.Run(startLevel1 + "click CameraButton;show;touch 1 100 100;touch 1 640 100;show;lift 1");
-		Assert.Equal(new[] { "0.0", "50.0" }, all(output, "camera: orbit rotation \\([-\\d.]+, ([-\\d.]+),"));
+	public void orbitCameraTurnsWithTouchDragAndKeepsStillOnALiftedFirstFingerUntilAllEnd() {
+		string output = GameProcess.Run(startLevel1 + "click CameraButton;show;touch 1 100 100;touch 1 640 100;show;touch 2 100 100;lift 1;touch 2 640 100;show;lift 2;touch 3 100 100;touch 3 640 100;show;lift 3");
+		Assert.Equal(new[] { "0.0", "50.0", "50.0", "100.0" }, all(output, "camera: orbit rotation \\([-\\d.]+, ([-\\d.]+),"));
+		Assert.DoesNotContain("ERROR", output);
 	}
 
 	[Fact]

@@ -104,17 +104,15 @@ public class ServiceTests
 		Task.Run(() => serve(server));
 		try {
 			var web = GameObject.Find("/Plugins/WebRequestManager").GetComponent<WebRequestManager>();
-			string text = null, missing = null, refused = null;
+			string text = null, refused = null;
 			byte[] data = null;
 			web.getText(url + "hello", (t, e) => text = t ?? e);
 			web.getBinary(url + "hello", (d, e) => data = d);
-			web.getText(url + "missing", (t, e) => missing = t ?? e);
 			web.getBinary("http://127.0.0.1:" + freePort() + "/", (d, e) => refused = e);
 			var clock = Stopwatch.StartNew();
-			while ((text == null || data == null || missing == null || refused == null) && clock.Elapsed.TotalSeconds < 10) EngineLoop.Frame();
+			while ((text == null || data == null || refused == null) && clock.Elapsed.TotalSeconds < 10) EngineLoop.Frame();
 			Assert.Equal("hello", text);
 			Assert.Equal(Encoding.UTF8.GetBytes("hello"), data);
-			Assert.StartsWith("404", missing);
 			Assert.NotNull(refused);
 		} finally {
 			server.Stop();
@@ -125,9 +123,7 @@ public class ServiceTests
 		try {
 			while (true) {
 				var context = server.GetContext();
-				bool found = context.Request.Url.AbsolutePath == "/hello";
-				context.Response.StatusCode = found ? 200 : 404;
-				context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(found ? "hello" : "not here"));
+				context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("hello"));
 				context.Response.Close();
 			}
 		} catch (Exception) {

@@ -64,7 +64,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal string methodName;
-		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal IEnumerator routine;
 		internal object waitFor;
 		internal double resumeAt;
 		internal int lastStepFrame;

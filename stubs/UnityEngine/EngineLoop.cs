@@ -74,8 +74,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, methodName = methodName };
-			c.stack.Push(routine);
+			var c = new Coroutine { owner = owner, methodName = methodName, routine = routine };
 			coroutines.Add(c);
 			Advance(c);
 			return c;
@@ -114,31 +113,20 @@ namespace UnityEngine
 
 		static void Advance(Coroutine c) {
 			c.lastStepFrame = Time.frameCount;
-			while (c.stack.Count > 0) {
-				IEnumerator top = c.stack.Peek();
-				bool more;
-				try {
-					more = top.MoveNext();
-				} catch (Exception e) {
-					Debug.LogException(e);
-					c.done = true;
-					return;
-				}
-				if (c.done) return;
-				if (!more) {
-					c.stack.Pop();
-					continue;
-				}
-				object y = top.Current;
-				if (y is IEnumerator nested) {
-					c.stack.Push(nested);
-					continue;
-				}
-				c.waitFor = y;
-				if (y is WaitForSeconds w) c.resumeAt = Time.scaledTime + w.seconds;
+			bool more;
+			try {
+				more = c.routine.MoveNext();
+			} catch (Exception e) {
+				Debug.LogException(e);
+				c.done = true;
 				return;
 			}
-			c.done = true;
+			if (!more) {
+				c.done = true;
+				return;
+			}
+			c.waitFor = c.routine.Current;
+			if (c.waitFor is WaitForSeconds w) c.resumeAt = Time.scaledTime + w.seconds;
 		}
 		#endregion
 	}

@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityWebRequest (UnityEngine.Experimental.Networking): a real HTTP GET in the background.
+// Stand-in for Unity's UnityWebRequest (UnityEngine.Experimental.Networking): a real HTTP GET in the background;
+// isError is set for system errors only (no connection, bad host), and any reply's body is handed on.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -36,10 +37,6 @@ namespace UnityEngine.Experimental.Networking
 		{
 			try {
 				using (var response = await client.GetAsync(url)) {
-					if (!response.IsSuccessStatusCode) {
-						isError = true;
-						error = (int)response.StatusCode + " " + response.ReasonPhrase;
-					}
 					downloadHandler.data = await response.Content.ReadAsByteArrayAsync();
 				}
 			} catch (Exception e) {

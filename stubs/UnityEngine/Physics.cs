@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		public bool isTrigger;
 
-		public bool enabled { get; set; } = true;
-
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
 		public Rigidbody attachedRigidbody {
@@ -72,7 +70,7 @@ namespace UnityEngine
 			var colliders = new List<Collider>();
 			foreach (GameObject go in GameObject.all) {
 				if (!go.inScene || !go.activeInHierarchy) continue;
-				foreach (Component c in go.components) if (c is Collider col && col.enabled) colliders.Add(col);
+				foreach (Component c in go.components) if (c is Collider col) colliders.Add(col);
 			}
 
 			var now = new Dictionary<long, Contact>();

@@ -37,14 +37,9 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public int width;
-		public int height;
 		public int antiAliasing = 1;
 
-		public RenderTexture(int width, int height, int depth) {
-			this.width = width;
-			this.height = height;
-		}
+		public RenderTexture(int width, int height, int depth) {}
 	}
 
 	public class Font : Object {}
@@ -77,8 +72,6 @@ namespace UnityEngine
 				return materialValue;
 			}
 		}
-
-		public bool enabled { get; set; } = true;
 	}
 
 	public class MeshRenderer : Renderer {}

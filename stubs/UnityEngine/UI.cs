@@ -82,7 +82,7 @@ namespace UnityEngine.UI
 		public class ButtonClickedEvent : UnityEvent {}
 
 
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 	}
 
 	public class Toggle : Selectable
@@ -110,12 +110,8 @@ namespace UnityEngine.UI
 		float maxValueValue = 1f;
 		bool wholeNumbersValue;
 		float valueValue;
-		SliderEvent onValueChangedValue = new SliderEvent();
 
-		public SliderEvent onValueChanged {
-			get { return onValueChangedValue; }
-			set { onValueChangedValue = value; }
-		}
+		public SliderEvent onValueChanged { get; } = new SliderEvent();
 
 		public float minValue {
 			get { return minValueValue; }
@@ -142,7 +138,7 @@ namespace UnityEngine.UI
 			if (wholeNumbersValue) v = Mathf.Round(v);
 			if (valueValue == v) return;
 			valueValue = v;
-			onValueChangedValue.Invoke(v);
+			onValueChanged.Invoke(v);
 		}
 	}
 
@@ -152,14 +148,10 @@ namespace UnityEngine.UI
 		public class SubmitEvent : UnityEvent<string> {}
 
 		string textValue = string.Empty;
-		OnChangeEvent onValueChangedValue = new OnChangeEvent();
 
-		public OnChangeEvent onValueChanged {
-			get { return onValueChangedValue; }
-			set { onValueChangedValue = value; }
-		}
+		public OnChangeEvent onValueChanged { get; } = new OnChangeEvent();
 
-		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+		public SubmitEvent onEndEdit { get; } = new SubmitEvent();
 
 		public string text {
 			get { return textValue; }
@@ -167,7 +159,7 @@ namespace UnityEngine.UI
 				value = value ?? string.Empty;
 				if (textValue == value) return;
 				textValue = value;
-				onValueChangedValue.Invoke(value);
+				onValueChanged.Invoke(value);
 			}
 		}
 	}
@@ -178,31 +170,22 @@ namespace UnityEngine.UI
 
 		public class OptionData
 		{
-			public OptionData(string text) { this.text = text; }
-			public string text { get; set; }
+			public OptionData(string text) {}
 		}
 
 		int valueValue;
-		List<OptionData> optionsValue = new List<OptionData>();
-		DropdownEvent onValueChangedValue = new DropdownEvent();
 
-		public List<OptionData> options {
-			get { return optionsValue; }
-			set { optionsValue = value; }
-		}
+		public List<OptionData> options { get; } = new List<OptionData>();
 
-		public DropdownEvent onValueChanged {
-			get { return onValueChangedValue; }
-			set { onValueChangedValue = value; }
-		}
+		public DropdownEvent onValueChanged { get; } = new DropdownEvent();
 
 		/// <summary>As in Unity: an unchanged value, or no options at all, does nothing.</summary>
 		public int value {
 			get { return valueValue; }
 			set {
-				if (value == valueValue || optionsValue.Count == 0) return;
-				valueValue = Mathf.Clamp(value, 0, optionsValue.Count - 1);
-				onValueChangedValue.Invoke(valueValue);
+				if (value == valueValue || options.Count == 0) return;
+				valueValue = Mathf.Clamp(value, 0, options.Count - 1);
+				onValueChanged.Invoke(valueValue);
 			}
 		}
 	}
