@@ -69,6 +69,8 @@ public class BestScoresPanel : MonoBehaviour {
 		currentLevel               = level;
 		InvokeRealTime.invoke(() => {
 			GameSession.googlePlayUtility.LoadScores(LevelInfo.l[level].leaderboardId , (scores , error) => {
+				// A reply for a level the panel has moved away from is dropped.
+				if (level != currentLevel) return;
 				if (!error) {
 					updateBestScores(scores);
 					setState(State.SUCCCESS);
@@ -81,9 +83,9 @@ public class BestScoresPanel : MonoBehaviour {
 		} , waitTime);
 		
 		// Fires the timeout after the delay plus LOAD_BEST_SCORE_TIMEOUT and only acts while still
-		// loading, so a reply that has already arrived is never overwritten.
+		// loading the same level, so a reply that has already arrived is never overwritten.
 		InvokeRealTime.invoke(() => {
-			if (currentState == State.LOADING) {
+			if (currentState == State.LOADING && level == currentLevel) {
 				if (!GameSession.googlePlayUtility.isLoggedIn) {
 					setState(State.FAIL_LOGIN);
 				} else {

@@ -247,7 +247,7 @@ public class CamManager : MonoBehaviour {
                 currentMirrorCamera = selectedCam.GetComponent<CarCameraBase>().mirrorCamera;
                 // Mirror cameras are active but disabled so they draw only when the coroutine
                 // calls Render().
-                if (currentMirrorCamera || selectedCam.GetComponent<CarCameraBase>().mirrorOutput != null) {
+                if (currentMirrorCamera) {
                     currentMirrorCamera.gameObject.SetActive(true);
                     currentMirrorCamera.enabled = false;
                 }
@@ -281,7 +281,7 @@ public class CamManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Makes a fresh render texture for each mirror on every camera switch, sized to the image rect
+    /// Makes a fresh render texture for each mirror on every camera switch, destroying the old one, sized to the image rect
     /// divided by mirrorResolutionDivider; a 400x200 rect with divider 2 gives 200x100. Depth is 24
     /// or 16 bits.
     /// </summary>
@@ -314,6 +314,8 @@ public class CamManager : MonoBehaviour {
         // レンダリング
         var rect = image.GetComponent<RectTransform>().rect;
         RenderTexture renderTexture;
+        // The texture made for this camera on the last switch is not used again.
+        Destroy(cam.targetTexture);
         renderTexture = new RenderTexture(Mathf.RoundToInt(rect.width / mirrorResolutionDivider), Mathf.RoundToInt(rect.height / mirrorResolutionDivider), mirror24bit ? 24 : 16);
         renderTexture.antiAliasing = mirrorAA;
 

@@ -43,7 +43,7 @@ public class FPS_Monitor : MonoBehaviour
 	/// Returns -1 until the warm-up has passed. For example, 300 frames over 10 s gives 30.
 	/// </summary>
 	public float getAverageFPS(){
-		if (startTime == 0f)
+		if (startTime == 0f || totalTime == startTime)
 			return -1f;
 		return (totalFrameCount - startFrameCount) / (totalTime - startTime);
 	}

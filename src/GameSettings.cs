@@ -161,9 +161,12 @@ public sealed class GameSettings
         	if (isGraphicsTimeAnalyticsRunning ()) {
         		LogManager.LogError ("[GameSettings] change graphics settings && time analytics running");
         	}
-            // A value that is not in graphicQualityOptions gives -1 and makes the array reads
-            // below throw; init catches that for stored values.
+            // A value that is not in graphicQualityOptions gives -1 and throws before it is kept,
+            // also during init, which catches that for stored values.
             int graphicQualityOptions_KEY = Array.IndexOf(graphicQualityOptions, value);
+            if (graphicQualityOptions_KEY < 0) {
+                throw new ArgumentOutOfRangeException("value");
+            }
             // must be core quality conf data
             if (!initRunning) {
                 string coreGraphicQualityOptions_textureQuality_old = graphicQualityOptions_textureQuality[getQualityIndex ()];

@@ -132,8 +132,9 @@ public class GooglePlayUtility : MonoBehaviour
             LogManager.Log("USERS:" + users.Length);
             for (int i = 0; i < scores.list.Count; i++)
             {
-                //find the username that links to the id and assign it to leaderboard object
-                scores.list[i].username = users.Where(x => x.id == scores.list[i].userId).First().userName;
+                //find the username that links to the id and assign it to leaderboard object; a user
+                //the lookup did not return keeps no name
+                scores.list[i].username = users.Where(x => x.id == scores.list[i].userId).Select(x => x.userName).FirstOrDefault();
             }
 
             loadEndFunction(scores, false);

@@ -26,6 +26,7 @@ class WebRequestManager : MonoBehaviour
 		}else {
 			callback(www.downloadHandler.text , null);
 		}
+		www.Dispose();
 	}
 
 	IEnumerator GetBinary(string url , BinaryCallback callback)
@@ -37,6 +38,7 @@ class WebRequestManager : MonoBehaviour
 		}else {
 			callback(www.downloadHandler.data , null);
 		}
+		www.Dispose();
 	}
 
 	public delegate void BinaryCallback(byte[] data , string error);

@@ -41,6 +41,29 @@ public class CameraTests
 	}
 
 	[Fact]
+	public void aSwitchDestroysTheOldMirrorTextureAndSkipsAMirrorOutputWithoutCamera() {
+		InProcess.toMainMenu();
+		InProcess.Do(startLevel1.TrimEnd(';'));
+		var cams = GameSession.camManager;
+		var rear = GameSession.playerCar.gameObject.GetComponentsInChildren<CarCameraBase>(true).First(c => c.cameraName == "RearCamera");
+		try {
+			cams.ChangeCamera("HoodCamera");
+			var old = cams.currentMirrorCamera.targetTexture;
+			cams.ChangeCamera("HoodCamera");
+			InProcess.Do("show");
+			Assert.True(old == null);
+			Assert.True(cams.currentMirrorCamera.targetTexture != null);
+			rear.mirrorOutput = cams.mirrorImage;
+			cams.ChangeCamera("RearCamera");
+			Assert.Equal("RearCamera", cams.currentCameraName);
+			Assert.Null(cams.currentMirrorCamera);
+		} finally {
+			rear.mirrorOutput = null;
+			InProcess.toMainMenu();
+		}
+	}
+
+	[Fact]
 	public void sideMirrorsNeedDeveloperTogglesOnlyInDeveloperModeAndRenderAtMirrorFPS() {
 		InProcess.toMainMenu();
 		InProcess.Do(startLevel1.TrimEnd(';'));

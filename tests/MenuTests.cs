@@ -54,6 +54,16 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void aLevelMapsInteriorAndDashboardColoursGoToTheirOwnParts() {
+		InProcess.toMainMenu();
+		InProcess.Do(startLevel1.TrimEnd(';'));
+		var parts = GameSession.playerCar.gameObject.GetComponent<DORVANEX_CarController_BodyParts>();
+		Assert.Equal("5A3C28FF", DORVANEX_Welbelix_Utility.ColorToHex(parts.interior_color));
+		Assert.Equal("202020FF", DORVANEX_Welbelix_Utility.ColorToHex(parts.dashboard_color));
+		InProcess.toMainMenu();
+	}
+
+	[Fact]
 	public void levelSelectSlotsOnALaterPageOpenThatPagesLevels() {
 		InProcess.toMainMenu();
 		GameDebug.levelLockDisabled = true;

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
@@ -51,6 +53,34 @@ public class ServiceTests
 		Assert.Contains(panel + "Success/bestScoresNameText \"Ayse", show);
 		Assert.DoesNotContain("FailLogin", show);
 	});
+
+	[Fact]
+	public void loginButtonReplyForALevelLeftBeforeItArrivesIsDropped() => withLeaderboardSwitches(() => {
+		PlayGamesPlatform.refuseSignIn = true;
+		GameSession.googlePlayUtility.Login();
+		InProcess.Do(openLevel1.TrimEnd(';'));
+		PlayGamesPlatform.refuseSignIn = false;
+		PlayGamesPlatform.loadScoresNeverAnswers = true;
+		var scores = GameSession.menuController.levelStartMenu.bestScoresPanel;
+		InProcess.Do("click BestScoresPanel/FailLogin/loginPlayGamesButton;wait 2");
+		scores.loadWithQueue(1);
+		InProcess.Do("wait 2.5");
+		Assert.Equal(2, PlayGamesPlatform.heldAnswers.Count);
+		Assert.True(scores.loadingObjects.activeSelf);
+		PlayGamesPlatform.heldAnswers[0]();
+		Assert.True(scores.loadingObjects.activeSelf);
+		PlayGamesPlatform.heldAnswers[1]();
+		Assert.True(scores.successObjects.activeSelf);
+	});
+
+	[Fact]
+	public void usersTheLookupDoesNotReturnKeepNoNameAndTheLoadStillEnds() {
+		InProcess.Do("show");
+		var scores = new Scores { list = new List<UserScore> { new UserScore { userId = "u1" }, new UserScore { userId = "gone" } } };
+		Scores loaded = null;
+		GameSession.googlePlayUtility.LoadUsers(scores, (s, error) => loaded = s);
+		Assert.Equal(new[] { "Ayse", null }, loaded.list.Select(u => u.username));
+	}
 
 	[Fact]
 	public void loadThatNeverAnswersShowsNetworkFailureAfterTimeout() => withLeaderboardSwitches(() => {

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -30,6 +31,16 @@ public class SettingsTests
 		Assert.Contains("sound paused", again[0]);
 		Assert.Contains("soundButton \"Sound\" [On]", again[1]);
 		Assert.Contains("sound on", again[1]);
+	}
+
+	[Fact]
+	public void aStoredQualityThatIsNoOptionFallsBackToHigh() {
+		string home = GameProcess.NewHome();
+		Directory.CreateDirectory(Path.Combine(home, ".config", "unity3d"));
+		File.WriteAllText(Path.Combine(home, ".config", "unity3d", "prefs.txt"), "i\tGameSettings.GraphicQuality\t25\n");
+		string output = GameProcess.Run("show", "", home);
+		Assert.Contains("menu: MainMenu", output);
+		Assert.Contains("graphics: High auto shadowDistance 30", output);
 	}
 
 	[Fact]

@@ -33,6 +33,12 @@ namespace UnityEngine.Experimental.Networking
 			return new UnityWebRequestAsyncOperation(Task.Run(fetch));
 		}
 
+		// Lets go of the downloaded body; the connection itself is shared.
+		public void Dispose()
+		{
+			downloadHandler = null;
+		}
+
 		async Task fetch()
 		{
 			try {
