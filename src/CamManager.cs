@@ -281,9 +281,9 @@ public class CamManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Makes a fresh render texture for each mirror on every camera switch, destroying the old one, sized to the image rect
-    /// divided by mirrorResolutionDivider; a 400x200 rect with divider 2 gives 200x100. Depth is 24
-    /// or 16 bits.
+    /// Makes a fresh render texture for each mirror on every camera switch, destroying the old one,
+    /// sized to the image rect divided by mirrorResolutionDivider; a 400x200 rect with divider 2
+    /// gives 200x100. Depth is 24 or 16 bits.
     /// </summary>
     void initMirrorCamera(Camera cam, UnityEngine.UI.RawImage image) {
         if (mirrorHighQuality) {
