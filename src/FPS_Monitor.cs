@@ -67,7 +67,7 @@ public class FPS_Monitor : MonoBehaviour
 
 			//do log
 			if(totalTime>CALCULATE_END_TIME)
-				GameSession.analytics.Log("Average_FPS", GameSettings.getGraphicsConfigString(), LevelInfo.getLevelName(GameSession.currentLevel), (long)Mathf.RoundToInt(averageFPS));
+				GameSession.analytics.Log("Average_FPS", GameSettings.getGraphicsConfigString(), LevelInfo.getLevelName(GameSession.currentLevel), Mathf.RoundToInt(averageFPS));
 			
 			// The check runs only at level end. The flag it sets is acted on in Update during the
 			// next run.
@@ -105,7 +105,7 @@ public class FPS_Monitor : MonoBehaviour
 				}
 
 				if(optimizationRecommended){
-					GameSession.analytics.Log("Other", "FPS_Monitor.AutoLowerGraphics","Level : "+LevelInfo.getLevelName(GameSession.currentLevel), (long)Mathf.RoundToInt(GameSession.parkingTimer));
+					GameSession.analytics.Log("Other", "FPS_Monitor.AutoLowerGraphics","Level : "+LevelInfo.getLevelName(GameSession.currentLevel), Mathf.RoundToInt(GameSession.parkingTimer));
 				}
 
 			}

@@ -93,7 +93,7 @@ public class GameMap : MonoBehaviour
 			return null;
 		}
 
-		GameObject o = Instantiate (prefab) as GameObject;
+		GameObject o = Instantiate (prefab);
 		o.name = objectName;
 		o.transform.parent = transform;
 		o.transform.localPosition = position;

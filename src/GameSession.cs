@@ -172,13 +172,13 @@ public sealed class GameSession
 			if (gameState == GameSession.GameState.RUNNING || gameState == GameSession.GameState.RUNNING_MINIMAL || gameState == GameSession.GameState.PAUSE){
 				Debug.Log("[GameSession] mirror distance changed");
 				if (camManager.currentMirrorCamera) {
-					camManager.currentMirrorCamera.farClipPlane = (float)value;
+					camManager.currentMirrorCamera.farClipPlane = value;
 				}
 				if (camManager.currentMirrorLeftCamera) {
-					camManager.currentMirrorLeftCamera.farClipPlane = (float)value;
+					camManager.currentMirrorLeftCamera.farClipPlane = value;
 				}
 				if (camManager.currentMirrorRightCamera) {
-					camManager.currentMirrorRightCamera.farClipPlane = (float)value;
+					camManager.currentMirrorRightCamera.farClipPlane = value;
 				}
 			}
 		}
@@ -282,35 +282,35 @@ public sealed class GameSession
 	#region analytics
 	private static void analytics_Level_Win(){
 		// Time values are the parking timer rounded to whole seconds.
-		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "win", (long)Mathf.RoundToInt(gameSessionObject.parkingTimer));
+		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "win", Mathf.RoundToInt(gameSessionObject.parkingTimer));
 		int starCount = LevelInfo.calculateStarCount (currentLevel, gameSessionObject.parkingTimer);
-		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "win_starcount", (long)starCount);
+		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "win_starcount", starCount);
 	}	
 	private static void analytics_Level_Crash(){
-		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "crash", (long)Mathf.RoundToInt(gameSessionObject.parkingTimer));
+		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "crash", Mathf.RoundToInt(gameSessionObject.parkingTimer));
 	}
 	private static void analytics_Level_End(){
-		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "end", (long)Mathf.RoundToInt(gameSessionObject.parkingTimer));
+		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "end", Mathf.RoundToInt(gameSessionObject.parkingTimer));
 	}	
 	private static void analytics_LevelStart(){
 		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "start", 0);
 	}	
 	private static void analytics_Level_PauseRetry(){
-		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "pause-retry", (long)Mathf.RoundToInt(gameSessionObject.parkingTimer));
+		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "pause-retry", Mathf.RoundToInt(gameSessionObject.parkingTimer));
 	}	
 	private static void analytics_LevelCrashRetry(){
-		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "crash-retry", (long)Mathf.RoundToInt(gameSessionObject.parkingTimer));
+		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "crash-retry", Mathf.RoundToInt(gameSessionObject.parkingTimer));
 	}	
 	private static void analytics_LevelCrashSkip(){
 		// For a skip, the value sent is the level's fail count rather than a time.
 		int failCount = LevelInfo.getPlayerStatLevelStat ("failCount", currentLevel);
-		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "crash-skipLevel", (long)failCount);
+		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "crash-skipLevel", failCount);
 	}	
 	private static void analytics_LevelWinRetry(){
-		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "win-retry", (long)Mathf.RoundToInt(gameSessionObject.parkingTimer));
+		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "win-retry", Mathf.RoundToInt(gameSessionObject.parkingTimer));
 	}	
 	private static void analytics_LevelWinNextLevel(){
-		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "win-startNextLevel", (long)Mathf.RoundToInt(gameSessionObject.parkingTimer));
+		analytics.Log ("Level", LevelInfo.getLevelName (currentLevel), "win-startNextLevel", Mathf.RoundToInt(gameSessionObject.parkingTimer));
 	}	
 	#endregion
 	#region game states	

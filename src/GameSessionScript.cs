@@ -59,7 +59,7 @@ public class GameSessionScript : MonoBehaviour {
             else
             {
                 // Cameras without DORVANEX_ObjectPriority count as priority 0.
-                findCameraObject_priority = default(int);
+                findCameraObject_priority = 0;
             }
             // Strict comparison keeps the first camera found when priorities tie.
             if (findCameraObject_priority > selectedCameraPriority){
@@ -71,7 +71,7 @@ public class GameSessionScript : MonoBehaviour {
         // Runs over the whole tag list, including the two skipped master paths, so those are
         // switched off as well.
         foreach (GameObject cameraObject in cameras){
-            cameraObject.gameObject.SetActive(false);
+            cameraObject.SetActive(false);
         }
         
         if (!forceCarCamera && selectedCameraObject != null){
@@ -108,12 +108,12 @@ public class GameSessionScript : MonoBehaviour {
             foreach (RCCCarControllerV2 rccController in rccControllers)
             {
                 // Every RCC controller in the scene loses control input, not just the player's.
-                rccController.GetComponent<RCCCarControllerV2>().canControl = false;
+                rccController.canControl = false;
             }
 
             // set player car controller
             DORVANEX_CarController_API playerCar = new DORVANEX_CarController_API(
-                playerObjects[0].gameObject,
+                playerObjects[0],
                 playerCarCollision
             );
             // A car without body parts is swapped for the game's PlayerCar prefab, and a second
@@ -140,7 +140,7 @@ public class GameSessionScript : MonoBehaviour {
 
 
 	public void editor_start() {
-		parkingInterface = GameObject.Find ("/DORVANEX_ParkingInterface/ParkingInterface").gameObject;
+		parkingInterface = GameObject.Find ("/DORVANEX_ParkingInterface/ParkingInterface");
 		text_ParkingTimer = parkingInterface.transform.FindChild ("DORVANEX_Canvas/Text_ParkingTimer").GetComponent<Text> ();
 
 		if (!minimalMode) {
@@ -301,7 +301,7 @@ public class GameSessionScript : MonoBehaviour {
     public void updateParkingTimer(float deltaTime) {
         parkingTimer += deltaTime;
         // Shows one decimal, so 12.345 s displays as "12.3".
-        text_ParkingTimer.text = string.Empty + parkingTimer.ToString("0.0");
+        text_ParkingTimer.text = parkingTimer.ToString("0.0");
     }
     
     public void resetParkingTimer(){
@@ -455,7 +455,7 @@ public class GameSessionScript : MonoBehaviour {
 	/// </summary>
 	public GameObject init_PlayerCar_ModelOnly(GameObject o) {
 		string carSelectPrefabs = "Prefabs/_"+gameCodeName+"/PlayerCar";
-		GameObject newObject = (Resources.Load (carSelectPrefabs, typeof(GameObject))) as GameObject;
+		GameObject newObject = Resources.Load (carSelectPrefabs, typeof(GameObject)) as GameObject;
         if (newObject==null)
         {
             Debug.LogError("[GameSessionScript] playerCarPrefab not found : "+carSelectPrefabs+".prefab");
@@ -465,7 +465,7 @@ public class GameSessionScript : MonoBehaviour {
         }
 
         // instantiate game object
-        GameObject ret = Instantiate(newObject) as GameObject;
+        GameObject ret = Instantiate(newObject);
 
 
         // fix requirements

@@ -209,7 +209,7 @@ public sealed class GameSettings
 
             /// quality settings are not enough for emulator, so use special shadow distance settings
             if (value) {
-                QualitySettings.shadowDistance = (float)graphicQualityOptions_shadowDistance[graphicQualityOptions_KEY];
+                QualitySettings.shadowDistance = graphicQualityOptions_shadowDistance[graphicQualityOptions_KEY];
             } else {
                 QualitySettings.shadowDistance = 0;
             }

@@ -37,7 +37,7 @@ public class LevelSelectMenu : MonoBehaviour, MenuController.MenuInterface
         {
             // Ceiling division: 25 levels on 10 buttons gives (24/10)+1 = 3 pages. Needs at least
             // one level button.
-            return (levelCount - 1) / (levelButtons.Length) + 1;
+            return (levelCount - 1) / levelButtons.Length + 1;
         }
     }
 
@@ -166,20 +166,20 @@ public class LevelSelectMenu : MonoBehaviour, MenuController.MenuInterface
         {
             int levelIndex = i + currentPage * levelButtons.Length;
 
-            levelButtons_levelNumText[i].text = "" + LevelInfo.getLevelName(levelIndex);
+            levelButtons_levelNumText[i].text = LevelInfo.getLevelName(levelIndex);
 
             levelButtons[i].gameObject.SetActive(true);
             // Locked levels cannot be clicked and show no stars.
             if (LevelInfo.isLevelLocked(levelIndex))
             {
-                levelButtons[i].GetComponent<Button>().interactable = false;
+                levelButtons[i].interactable = false;
                 levelButtons_star1[i].SetActive(false);
                 levelButtons_star2[i].SetActive(false);
                 levelButtons_star3[i].SetActive(false);
             }
             else
             {
-                levelButtons[i].GetComponent<Button>().interactable = true;
+                levelButtons[i].interactable = true;
 
                 int starCount = LevelInfo.getPlayerStarCount(levelIndex);
                 levelButtons_star3[i].SetActive(starCount == 3);

@@ -42,7 +42,7 @@ namespace DorteTor
 		public static void test ()
 		{
 			// Requires a root object named FPS_Monitor.
-			FPS_Monitor fspMonitor = GameObject.Find ("/FPS_Monitor").GetComponent<FPS_Monitor> ();
+			FPS_Monitor fpsMonitor = GameObject.Find ("/FPS_Monitor").GetComponent<FPS_Monitor> ();
 
 
 			GameObject activeMenu = GameSession.menuController.activeMenu;
@@ -77,7 +77,7 @@ namespace DorteTor
 			// The terrain and directional lights are replaced by instantiated copies. The
 			// originals are deactivated and restored in test_end.
 			GameObject terrainOrig = GameSession.mapChanger.gameMap.transform.GetComponentInChildren<Terrain> ().gameObject;
-			GameObject terrain = GameObject.Instantiate (terrainOrig.gameObject);
+			GameObject terrain = GameObject.Instantiate (terrainOrig);
 			terrain.transform.position = terrainOrig.transform.position;
 			terrain.transform.rotation = terrainOrig.transform.rotation;
 			terrainOrig.SetActive (false);
@@ -97,7 +97,7 @@ namespace DorteTor
 				GameSession.gameState = GameSession.GameState.PAUSE;
 				// With totalFrameCount at 0, the float division gives infinity or NaN rather than
 				// throwing.
-				float at = (fspMonitor.totalTime / (float)(fspMonitor.totalFrameCount));
+				float at = fpsMonitor.totalTime / fpsMonitor.totalFrameCount;
 
 				if (currentTest == -1) {
 					averageRenderTimeOrig = at;
