@@ -180,7 +180,6 @@ public class CamManager : MonoBehaviour {
         if (this.cameraOrder == null)
             return;
 
-        Transform track = mainCamera.playerCar;
         GameObject selectedCam = null;
 
         // The coroutine is started and stopped by its string name, so only one mirror loop runs at

@@ -223,7 +223,6 @@ public class FPS_Monitor : MonoBehaviour
 		style.fontSize = Mathf.RoundToInt(fontScale * h * 2 / 100);
 		style.normal.textColor = new Color (0.5f, 1.0f, 1.0f, 1.0f);
 		
-		float msec = deltaTime * 1000.0f;
 		float fps = 1.0f / deltaTime;
 		// Avoids showing a huge number when deltaTime is tiny or zero.
 		if (fps < 0.01f)

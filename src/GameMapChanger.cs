@@ -9,7 +9,6 @@ public class GameMapChanger : MonoBehaviour
 
 	public VoidFunction after_debug_button;
 
-	public string currentMapName { get { return gameMap != null ? gameMap.saveName : null; } }
 	public GameMap gameMap { get; private set; }
 
 	private string graphicQuality = string.Empty;

@@ -109,7 +109,6 @@ public class GameOverMenu : MonoBehaviour, MenuController.MenuInterface
     //specific
     public void setValues(int levelIndex, string info)
     {
-        LevelInfo info_levelStats = LevelInfo.l[levelIndex];
         infoText.text = info;
 
         // The skip button is shown only when skipping is allowed for this level.

@@ -211,9 +211,8 @@ public sealed class GameSession
 		if (LevelInfo.l [levelIndex].nightMode) {
 			RenderSettings.ambientIntensity = 0.8f;
 			// Runs after loadMap, so it disables the directional lights of the newly loaded map.
-			foreach (var l in GameObject.FindGameObjectsWithTag("DirectionalLight")){
-				Light _l = l.GetComponent<Light>();
-				_l.enabled = false;
+			foreach (var lightObject in GameObject.FindGameObjectsWithTag("DirectionalLight")){
+				lightObject.GetComponent<Light>().enabled = false;
 			}
 		} else {
 			RenderSettings.ambientIntensity = 1f;

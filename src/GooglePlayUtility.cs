@@ -119,9 +119,7 @@ public class GooglePlayUtility : MonoBehaviour
 
     public void LoadUsers(Scores scores, LoadEndFunction loadEndFunction)
     {
-        List<string> userids = (from x in scores.list select x.userId).ToList();
-        // convert to array
-        string[] userIdList = userids.ToArray();
+        string[] userIdList = (from x in scores.list select x.userId).ToArray();
 
         LogManager.Log(userIdList);
 

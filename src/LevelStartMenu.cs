@@ -93,7 +93,6 @@ public class LevelStartMenu : MonoBehaviour, MenuController.MenuInterface
         previousLevelButton.interactable = levelIndex != 0; 
         nextLevelButton.interactable = !LevelInfo.isLevelLocked(levelIndex + 1);
 
-        LevelInfo levelInfo = LevelInfo.l[levelIndex];
         levelNameText.text = L.t("Level") + " : " + levelNameString;
         // A best time of 0 is treated as no time recorded and shows nothing.
         if (bestTimeFloat == 0)

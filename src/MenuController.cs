@@ -301,8 +301,7 @@ public class MenuController : MonoBehaviour {
 				// The key is per menu, not per text; the captured original is passed as the
 				// fallback.
 				string key = "/MenuController/" + menuObject.name;
-				string newText = L.t(key, texts[text]);
-				text.text = newText;
+				text.text = L.t(key, texts[text]);
 			}
 		}
 

@@ -87,8 +87,6 @@ public class SettingsMenu : MonoBehaviour, MenuController.MenuInterface
 
 		graphicQualitySlider.onValueChanged.AddListener ((float arg) => {
 
-			int selectedIndex = GameSettings.getQualityIndex ();
-
 			int sliderValue = Mathf.RoundToInt (arg);
 
 			// The rounded slider value indexes graphicQualityOptions, so the slider range must

@@ -47,7 +47,6 @@ namespace DorteTor
 
 			GameObject activeMenu = GameSession.menuController.activeMenu;
 			GameSession.GameState gameState = GameSession.gameState;
-			string currentMapName = GameSession.mapChanger.currentMapName;
 
 			//---
 
