@@ -91,18 +91,18 @@ public class SettingsMenu : MonoBehaviour, MenuController.MenuInterface
 
 			// The rounded slider value indexes graphicQualityOptions, so the slider range must
 			// stay within that array.
-			GameSettings.GraphicsQuality selectedQualty = GameSettings.graphicQualityOptions [sliderValue];
+			GameSettings.GraphicsQuality selectedQuality = GameSettings.graphicQualityOptions [sliderValue];
 
 			// The label updates at once, while the setting itself is applied in the deferred call
 			// below.
-			graphicQualitySelectedText.text = L.t ("/MenuController/SettingsMenu", selectedQualty.ToString ("G"));
+			graphicQualitySelectedText.text = L.t ("/MenuController/SettingsMenu", selectedQuality.ToString ("G"));
 
 			// The quality change, object updates and GUI refresh run one frame later. The menu
 			// stays hidden until this reactivates it.
 			InvokeRealTime.invokeAtFrame (() => {
 
 				GameSettings.stopGraphicsTimeAnalytics ();
-				GameSettings.graphicQuality = selectedQualty;
+				GameSettings.graphicQuality = selectedQuality;
 				GameSettings.startGraphicsTimeAnalytics ();
 
 				GameSession.updateObjectGraphicsQuality ();
