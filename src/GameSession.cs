@@ -137,14 +137,14 @@ public sealed class GameSession
 	{
 		// Requires playerCar and currentLevel to be set.
 		if (LevelInfo.l [currentLevel].nightMode) {
-			// Compares the enum's numeric value: red and brake lights stay static unless it
-			// exceeds 40, and the reverse light unless it exceeds 20.
-			bool state = (int)GameSettings.graphicQuality > 40;
-			bool state2 = (int)GameSettings.graphicQuality > 20;
+			// Red and brake lights stay static unless the quality is above Ultra, and the reverse
+			// light unless it is above Normal.
+			bool redLightsDynamic = GameSettings.graphicQuality > GameSettings.GraphicsQuality.Ultra;
+			bool reverseLightDynamic = GameSettings.graphicQuality > GameSettings.GraphicsQuality.Normal;
 			
-			playerCar.lights.staticRedLight = !state;
-			playerCar.lights.staticBrakeLight = !state;
-			playerCar.lights.staticReverseLight = !state2;
+			playerCar.lights.staticRedLight = !redLightsDynamic;
+			playerCar.lights.staticBrakeLight = !redLightsDynamic;
+			playerCar.lights.staticReverseLight = !reverseLightDynamic;
 			
 			playerCar.lights.enableHeadLights (1);
 			playerCar.lights.enableRedLights (true);
